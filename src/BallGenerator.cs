@@ -174,7 +174,7 @@ public class BallGenerator : MonoBehaviour
     {
         bool isRewardAvailable = SingletonComponent<AdmobManager>.Instance.IsRewardedVideoAvailable();
         
-        TweenHelper.DestroyAllTweens();
+        TweenPoolableHelper.DestroyAllTweens();
         ballList[0].gameObject.GetComponent<CircleCollider2D>().enabled = false;
         if (isRevived || !isRewardAvailable)
         {                        

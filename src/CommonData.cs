@@ -1,0 +1,5 @@
+public class CommonData
+{
+    public bool isSharedOnFacebook;
+    public bool isTutorialShowed;
+}
