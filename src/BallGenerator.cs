@@ -118,7 +118,7 @@ public class BallGenerator : MonoBehaviour
             ball.IsEnabled = false;
             ballList[0].gameObject.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
             Time.timeScale = 1f;
-            StartCoroutine(GameOver(blockInitialValue, blockCurrentValue));
+            AskWatchAndContinue(blockInitialValue, blockCurrentValue);
         }
         else
         {

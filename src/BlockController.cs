@@ -14,7 +14,6 @@ public class BlockController : MonoBehaviour, IPoolable
 
 	void Start () 
 	{
-		initialValue = value;
 		initialScale = transform.localScale;
 	}
 
@@ -76,6 +75,7 @@ public class BlockController : MonoBehaviour, IPoolable
 
 	public void ResetInformation ()
 	{
+		initialValue = value;
 		HueInfo newInfo = blockGenerator.GetHueInfo (value);
 
 		SpriteRenderer myRenderer = gameObject.GetComponent<SpriteRenderer> ();

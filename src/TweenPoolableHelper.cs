@@ -64,9 +64,7 @@ public class TweenPoolableHelper
 
     public static void DestroyAllTweens()
     {
-        // Despawning triggers PrepareForPool, which removes entries from this same list while the
-        // loop is reading it.
-        foreach (GameObject tween in tweenList)
+        foreach (GameObject tween in new List<GameObject>(tweenList))
         {
             SmartPool.Despawn(tween);
         }

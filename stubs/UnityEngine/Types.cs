@@ -228,7 +228,8 @@ namespace UnityEngine
         internal bool Overlaps(Vector2 at, Collider2D other)
         {
             Vector2 d = at - (Vector2)other.transform.position;
-            Vector2 reach = Half + other.Half;
+            // Colliders that only touch, to within rounding, don't overlap.
+            Vector2 reach = Half + other.Half - new Vector2(1e-4f, 1e-4f);
             return Math.Abs(d.x) < reach.x && Math.Abs(d.y) < reach.y;
         }
     }
