@@ -111,7 +111,7 @@ public class BallGenerator : MonoBehaviour
     public void DestroyBall(BallController ball, int blockInitialValue, int blockCurrentValue)
     {
         // The last ball is not despawned. value++ undoes BallHit's decrement, and the static body
-        // freezes it for game over.
+        // freezes it while the run is offered a revive or ends.
         if (ballList.Count == 1)
         {   
             ball.value++;
