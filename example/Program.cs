@@ -32,8 +32,9 @@ while ((line = Console.ReadLine()) != null)
             Input.SetPointer(down && held ? press + new Vector2(0, float.Parse(words[1])) : press, down);
             held = down;
             if (Frame()) return;
-            if (PopUp() != null && PopUp() != open) break;
-            open = PopUp();
+            MonoBehaviour now = PopUp();
+            if (now != null && now != open) break;
+            open = now;
         }
     }
     BallController leader = Object.FindObjectOfType<BallGenerator>().GetActiveBallController();
