@@ -38,18 +38,19 @@ public class TweenPoolableUI : MonoBehaviour, IPoolable
         DOTween.ToAlpha(() => tweenText.color, delegate (Color color)
         {
             tweenText.color = color;
-        }, fadeTarget, fadeDuration).OnComplete(delegate
+        }, fadeTarget, fadeDuration).SetTarget(base.transform).OnComplete(delegate
         {
             SmartPool.Despawn(base.gameObject);
         });
     }
 
     /// <summary>
-    /// Restores full colour and removes this object from the helper's list before it goes back to
-    /// the pool.
+    /// Stops the rise and fade, restores full colour and removes this object from the helper's list
+    /// before it goes back to the pool.
     /// </summary>
     public void PrepareForPool()
     {
+        base.transform.DOKill();
         tweenText.color = initialColor;
         TweenPoolableHelper.RemoveTweenFromList(base.gameObject);
     }

@@ -19,6 +19,12 @@ namespace DG.Tweening
             onComplete = action;
             return this;
         }
+
+        public Tweener SetTarget(object target)
+        {
+            this.target = target;
+            return this;
+        }
     }
 
     public static class DOTween
