@@ -17,7 +17,7 @@ public class TweenPoolableHelper
 
     public static TweenPoolableUI CreateTween(string message, Vector3 position, string poolName = null)
     {
-        return CreateCustomTween(message, (poolName == null) ? "Pool_TweenMessage" : poolName, new Vector2(0f, 0f), position);
+        return CreateCustomTween(message, (poolName == null) ? "Pool_TweenMessage" : poolName, Vector2.zero, position);
     }
 
     public static TweenPoolableUI CreateTween(string message, string poolName = null, bool anchorCenter = false)
@@ -36,30 +36,29 @@ public class TweenPoolableHelper
             parent = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
         }
         GameObject gameObject = Utilities.CreateUIPrefabWithPool(poolName, parent);
-        RectTransform component = gameObject.GetComponent<RectTransform>();
-        component.anchorMin = anchor;
-        component.anchorMax = anchor;
-        component.localPosition = position;
+        RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
+        rectTransform.anchorMin = anchor;
+        rectTransform.anchorMax = anchor;
+        rectTransform.localPosition = position;
         // Writing anchoredPosition after localPosition makes the anchor-relative offset the final
         // position.
-        component.anchoredPosition = position;
-        component.localScale = Vector3.one;
-        LocalizedUI component2 = gameObject.GetComponent<LocalizedUI>();
-        if (component2 != null)
+        rectTransform.anchoredPosition = position;
+        rectTransform.localScale = Vector3.one;
+        LocalizedUI localizedUI = gameObject.GetComponent<LocalizedUI>();
+        if (localizedUI != null)
         {
-            component2.RefreshText(message);
+            localizedUI.RefreshText(message);
         }
         else
         {
-            Text component3 = gameObject.GetComponent<Text>();
-            component3.text = message;
+            gameObject.GetComponent<Text>().text = message;
         }
         tweenList.Add(gameObject);
-        TweenPoolableUI component4 = gameObject.GetComponent<TweenPoolableUI>();
+        TweenPoolableUI tweenPoolableUI = gameObject.GetComponent<TweenPoolableUI>();
         // Starting the rise and fade comes after the list add, so the fade's despawn can take the
         // object back out of the list.
-        component4.ResetInformation();
-        return component4;
+        tweenPoolableUI.ResetInformation();
+        return tweenPoolableUI;
     }
 
     public static void DestroyAllTweens()
@@ -87,25 +86,25 @@ public class TweenPoolableHelper
             parent = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
         }
         GameObject gameObject = Utilities.CreateUIPrefabWithPool("Pool_TweenHitPoint", parent);
-        RectTransform component = gameObject.GetComponent<RectTransform>();
+        RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
         // Converts from screen space, with its origin at the bottom-left corner, to a position
         // centred on the screen. For example, on a 1920x1080 screen the point (960, 540) becomes
         // (0, 0).
-        Vector3 vector = RectTransformUtility.WorldToScreenPoint(Camera.main, targetPos);
-        vector.x -= (float)Screen.width * 0.5f;
-        vector.y -= (float)Screen.height * 0.5f;
-        component.localPosition = vector;
-        component.localScale = Vector3.one;
-        Text component2 = gameObject.GetComponent<Text>();
+        Vector3 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, targetPos);
+        screenPos.x -= Screen.width * 0.5f;
+        screenPos.y -= Screen.height * 0.5f;
+        rectTransform.localPosition = screenPos;
+        rectTransform.localScale = Vector3.one;
+        Text text = gameObject.GetComponent<Text>();
         if (damage != 0)
         {
-            component2.text = ((damage > 0) ? "+" : "") + damage;
+            text.text = ((damage > 0) ? "+" : "") + damage;
         }
         // Only healing turns green; negative numbers keep the prefab's colour and already carry
         // their minus sign.
         if (damage > 0)
         {
-            component2.color = Color.green;
+            text.color = Color.green;
         }
         gameObject.GetComponent<TweenPoolableUI>().ResetInformation();
         tweenList.Add(gameObject);
@@ -118,17 +117,16 @@ public class TweenPoolableHelper
             parent = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
         }
         GameObject gameObject = Utilities.CreateUIPrefabWithPool("Pool_TweenCoin", parent);
-        RectTransform component = gameObject.GetComponent<RectTransform>();
-        Vector3 vector = RectTransformUtility.WorldToScreenPoint(Camera.main, targetPos);
-        vector.x -= (float)Screen.width * 0.5f;
-        vector.y -= (float)Screen.height * 0.5f;
-        component.localPosition = vector;
-        component.localScale = Vector3.one;
+        RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
+        Vector3 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, targetPos);
+        screenPos.x -= Screen.width * 0.5f;
+        screenPos.y -= Screen.height * 0.5f;
+        rectTransform.localPosition = screenPos;
+        rectTransform.localScale = Vector3.one;
         // A zero value leaves the prefab's default text.
         if (value != 0)
         {
-            Text component2 = gameObject.GetComponent<Text>();
-            component2.text = ((value > 0) ? "+" : "") + value;
+            gameObject.GetComponent<Text>().text = ((value > 0) ? "+" : "") + value;
         }
         gameObject.GetComponent<TweenPoolableUI>().ResetInformation();
         tweenList.Add(gameObject);
