@@ -34,13 +34,13 @@ public class TweenPoolableUI : MonoBehaviour, IPoolable
     {
         // The rise and the fade start together, and only the end of the fade sends the object back
         // to the pool.
-        base.transform.DOMoveY(base.transform.position.y + moveDiffY, moveDuration);
+        transform.DOMoveY(transform.position.y + moveDiffY, moveDuration);
         DOTween.ToAlpha(() => tweenText.color, delegate (Color color)
         {
             tweenText.color = color;
-        }, fadeTarget, fadeDuration).SetTarget(base.transform).OnComplete(delegate
+        }, fadeTarget, fadeDuration).SetTarget(transform).OnComplete(delegate
         {
-            SmartPool.Despawn(base.gameObject);
+            SmartPool.Despawn(gameObject);
         });
     }
 
@@ -50,8 +50,8 @@ public class TweenPoolableUI : MonoBehaviour, IPoolable
     /// </summary>
     public void PrepareForPool()
     {
-        base.transform.DOKill();
+        transform.DOKill();
         tweenText.color = initialColor;
-        TweenPoolableHelper.RemoveTweenFromList(base.gameObject);
+        TweenPoolableHelper.RemoveTweenFromList(gameObject);
     }
 }
